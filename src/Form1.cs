@@ -43,6 +43,9 @@ namespace LazyNet
 
         private void btnSave_Click(object sender, EventArgs e)
         {
+            // With no network listed there is no current row to act on.
+            if (dataGridView1.CurrentRow == null)
+                return;
             string SSID = cell("SSID");
             if (chkRequired.Checked)
                 Tools.updateProfileEnabled(SSID, txtIP.Text, txtPORT.Text);
@@ -57,6 +60,9 @@ namespace LazyNet
 
         private void btnDelete_Click(object sender, EventArgs e)
         {
+            // With no network listed there is no current row to act on.
+            if (dataGridView1.CurrentRow == null)
+                return;
             Tools.deleteProfile(cell("SSID"));
             loadProfiles();
         }

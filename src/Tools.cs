@@ -68,8 +68,14 @@ namespace LazyNet
             content.Parameters.Add(new OleDbParameter("@dns", dns));
             content.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -83,8 +89,14 @@ namespace LazyNet
             OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET dhcp = 1 WHERE SSID=@SSID", con);
             content.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -115,8 +127,14 @@ namespace LazyNet
             content.Parameters.Add(new OleDbParameter("@PORT", PORT));
             content.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -130,8 +148,14 @@ namespace LazyNet
             OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET IP = NULL, PORT = NULL, Required = 0 WHERE SSID = @SSID ", con);
             content.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -176,6 +200,7 @@ namespace LazyNet
             RegistryKey system = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
             system.SetValue("ProxyEnable", 1, RegistryValueKind.DWord);
             system.SetValue("ProxyServer", IP + ":" + PORT);
+            system.Close();
         }
 
         /// <summary>
@@ -186,6 +211,7 @@ namespace LazyNet
             // Only the flag is turned off. ProxyServer keeps its last value.
             RegistryKey system = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
             system.SetValue("ProxyEnable", 0, RegistryValueKind.DWord);
+            system.Close();
         }
 
         /// <summary>
@@ -202,8 +228,14 @@ namespace LazyNet
             content.Parameters.Add(new OleDbParameter("@IP", IP));
             content.Parameters.Add(new OleDbParameter("@PORT", PORT));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -217,8 +249,14 @@ namespace LazyNet
             content.Parameters.Add(new OleDbParameter("@SSID", getConnection()));
 
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -268,8 +306,9 @@ namespace LazyNet
                     adder.ShowDialog();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("The network settings were not applied: " + ex.Message);
             }
             ExecuteCommandSync("ipconfig/renew");
         }
@@ -283,8 +322,14 @@ namespace LazyNet
             OleDbCommand content = new OleDbCommand("DELETE FROM Connections WHERE SSID = @SSID ", con);
             content.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
-            content.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                content.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         /// <summary>
@@ -310,6 +355,7 @@ namespace LazyNet
                 // makes this call synchronous.
                 string result = proc.StandardOutput.ReadToEnd();
                 Console.WriteLine(result);
+                proc.Close();
             }
             catch (Exception)
             {

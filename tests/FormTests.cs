@@ -113,6 +113,13 @@ namespace LazyNet.Tests
             Tools.storeConnectionDataNotEnabled();
             using (Form1 form = open(SSID))
             {
+                // With no row selected, as when none is listed, Save and Delete do nothing.
+                form.dataGridView1.CurrentCell = null;
+                form.btnSave.PerformClick();
+                form.btnDelete.PerformClick();
+                Assert.Equal(1, Tools.getConnectionData(SSID).Rows.Count);
+
+                select(form, SSID);
                 form.btnDelete.PerformClick();
                 Assert.Equal(0, Tools.getConnectionData(SSID).Rows.Count);
             }

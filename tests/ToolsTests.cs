@@ -10,21 +10,30 @@ namespace LazyNet.Tests
 {
     public class ToolsTests
     {
-        private static RegistryKey settings = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+        // Opened anew at each use: under Mono a key that is kept open does not see what another
+        // handle wrote and closed.
+        private static RegistryKey settings()
+        {
+            return Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+        }
 
         // Joins a network that has no row yet, with no proxy set.
         internal static string join()
         {
             string SSID = "net-" + Guid.NewGuid().ToString("N");
             Environment.SetEnvironmentVariable("WLAN_SSID", SSID);
-            settings.DeleteValue("ProxyEnable", false);
-            settings.DeleteValue("ProxyServer", false);
+            using (RegistryKey key = settings())
+            {
+                key.DeleteValue("ProxyEnable", false);
+                key.DeleteValue("ProxyServer", false);
+            }
             return SSID;
         }
 
         internal static object proxy(string name)
         {
-            return settings.GetValue(name);
+            using (RegistryKey key = settings())
+                return key.GetValue(name);
         }
 
         // What connect() runs through cmd, as the stand-in prints it.
@@ -85,6 +94,19 @@ namespace LazyNet.Tests
 
             Assert.DoesNotContain("set address", commands);
             Assert.Contains("set dns Wireless Network Connection static 8.8.8.8", commands);
+        }
+
+        [Fact]
+        public void commandThatFailsLeavesDatabaseUsable()
+        {
+            string SSID = join();
+            File.WriteAllText("proxies.mdb", "");
+            Assert.ThrowsAny<Exception>(() => Tools.storeConnectionDataNotEnabled());
+
+            // A new file is made on the next open.
+            File.Delete("proxies.mdb");
+            Tools.storeConnectionDataNotEnabled();
+            Assert.Equal(1, Tools.getConnectionData(SSID).Rows.Count);
         }
     }
 }
