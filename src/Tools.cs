@@ -61,16 +61,16 @@ namespace LazyNet
         {
             // Jet OLE DB binds parameters by position, not by name, so they must be added in the
             // order their placeholders appear in the SQL: dIP, dSub, dGate, dns, SSID.
-            OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET dIP = @dIP, dSub = @dSub, dGate = @dGate, dns=@dns, dhcp = 0  WHERE SSID=@SSID", con);
-            content.Parameters.Add(new OleDbParameter("@dIP", IP));
-            content.Parameters.Add(new OleDbParameter("@Sub", Subnet));
-            content.Parameters.Add(new OleDbParameter("@dGate", Gateway));
-            content.Parameters.Add(new OleDbParameter("@dns", dns));
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbCommand command = new OleDbCommand("UPDATE CONNECTIONS SET dIP = @dIP, dSub = @dSub, dGate = @dGate, dns=@dns, dhcp = 0  WHERE SSID=@SSID", con);
+            command.Parameters.Add(new OleDbParameter("@dIP", IP));
+            command.Parameters.Add(new OleDbParameter("@dSub", Subnet));
+            command.Parameters.Add(new OleDbParameter("@dGate", Gateway));
+            command.Parameters.Add(new OleDbParameter("@dns", dns));
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -86,12 +86,12 @@ namespace LazyNet
         {
             // Only the flag is set. Any stored static addresses stay in the row and are ignored
             // while dhcp is 1.
-            OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET dhcp = 1 WHERE SSID=@SSID", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbCommand command = new OleDbCommand("UPDATE CONNECTIONS SET dhcp = 1 WHERE SSID=@SSID", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -106,11 +106,11 @@ namespace LazyNet
         /// <returns>a data table containing the SSID, DHCP, static IP, Subnet, Gateway, Proxy IP and PORT, and disable/enable proxy server</returns>
         public static DataTable getConnectionData(string SSID)
         {
-            OleDbCommand content = new OleDbCommand("Select * FROM Connections WHERE SSID = @SSID", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
-            OleDbDataAdapter sql = new OleDbDataAdapter(content);
+            OleDbCommand command = new OleDbCommand("Select * FROM Connections WHERE SSID = @SSID", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbDataAdapter adapter = new OleDbDataAdapter(command);
             DataTable ret = new DataTable();
-            sql.Fill(ret);
+            adapter.Fill(ret);
             return ret;
         }
 
@@ -122,14 +122,14 @@ namespace LazyNet
         /// <param name="PORT">new PORT</param>
         public static void updateProfileEnabled(string SSID, string IP, string PORT)
         {
-            OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET IP = @IP , PORT = @PORT, Required = 1 WHERE SSID = @SSID ", con);
-            content.Parameters.Add(new OleDbParameter("@IP", IP));
-            content.Parameters.Add(new OleDbParameter("@PORT", PORT));
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbCommand command = new OleDbCommand("UPDATE CONNECTIONS SET IP = @IP , PORT = @PORT, Required = 1 WHERE SSID = @SSID ", con);
+            command.Parameters.Add(new OleDbParameter("@IP", IP));
+            command.Parameters.Add(new OleDbParameter("@PORT", PORT));
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -145,12 +145,12 @@ namespace LazyNet
         {
             // The proxy address is cleared as well as the flag, so a later enable must supply both
             // IP and PORT again.
-            OleDbCommand content = new OleDbCommand("UPDATE CONNECTIONS SET IP = NULL, PORT = NULL, Required = 0 WHERE SSID = @SSID ", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbCommand command = new OleDbCommand("UPDATE CONNECTIONS SET IP = NULL, PORT = NULL, Required = 0 WHERE SSID = @SSID ", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -164,10 +164,10 @@ namespace LazyNet
         /// <returns></returns>
         public static DataTable getStoredProfiles()
         {
-            OleDbCommand content = new OleDbCommand("Select * FROM Connections", con);
-            OleDbDataAdapter sql = new OleDbDataAdapter(content);
+            OleDbCommand command = new OleDbCommand("Select * FROM Connections", con);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(command);
             DataTable ret = new DataTable();
-            sql.Fill(ret);
+            adapter.Fill(ret);
             return ret;
         }
 
@@ -179,10 +179,10 @@ namespace LazyNet
         {
             WlanClient client = new WlanClient();
             // Only the first wireless interface is read.
-            Wlan.Dot11Ssid x = client.Interfaces[0].CurrentConnection.wlanAssociationAttributes.dot11Ssid;
+            Wlan.Dot11Ssid ssid = client.Interfaces[0].CurrentConnection.wlanAssociationAttributes.dot11Ssid;
             // Only SSIDLength bytes of the SSID buffer are meaningful, so the rest is not decoded.
-            string y = new string(Encoding.ASCII.GetChars(x.SSID, 0, (int)x.SSIDLength));
-            return y;
+            string name = new string(Encoding.ASCII.GetChars(ssid.SSID, 0, (int)ssid.SSIDLength));
+            return name;
         }
 
         public static void removeSSID()
@@ -197,10 +197,10 @@ namespace LazyNet
         /// <param name="PORT">proxy Port</param>
         public static void enableProxy(string IP, string PORT)
         {
-            RegistryKey system = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
-            system.SetValue("ProxyEnable", 1, RegistryValueKind.DWord);
-            system.SetValue("ProxyServer", IP + ":" + PORT);
-            system.Close();
+            RegistryKey settings = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+            settings.SetValue("ProxyEnable", 1, RegistryValueKind.DWord);
+            settings.SetValue("ProxyServer", IP + ":" + PORT);
+            settings.Close();
         }
 
         /// <summary>
@@ -209,9 +209,9 @@ namespace LazyNet
         public static void disableProxy()
         {
             // Only the flag is turned off. ProxyServer keeps its last value.
-            RegistryKey system = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
-            system.SetValue("ProxyEnable", 0, RegistryValueKind.DWord);
-            system.Close();
+            RegistryKey settings = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true);
+            settings.SetValue("ProxyEnable", 0, RegistryValueKind.DWord);
+            settings.Close();
         }
 
         /// <summary>
@@ -223,14 +223,14 @@ namespace LazyNet
         {
             // The SSID is the network currently joined, not a parameter. Calling this twice for
             // the same network inserts a second row unless the table prevents it.
-            OleDbCommand content = new OleDbCommand("INSERT INTO CONNECTIONS (SSID, IP, PORT, Required) VALUES(@SSID, @IP, @PORT, 1)", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", getConnection()));
-            content.Parameters.Add(new OleDbParameter("@IP", IP));
-            content.Parameters.Add(new OleDbParameter("@PORT", PORT));
+            OleDbCommand command = new OleDbCommand("INSERT INTO CONNECTIONS (SSID, IP, PORT, Required) VALUES(@SSID, @IP, @PORT, 1)", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", getConnection()));
+            command.Parameters.Add(new OleDbParameter("@IP", IP));
+            command.Parameters.Add(new OleDbParameter("@PORT", PORT));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -245,13 +245,13 @@ namespace LazyNet
         {
             // The row records that this network needs no proxy, so later connects disable it
             // instead of asking again.
-            OleDbCommand content = new OleDbCommand("INSERT INTO CONNECTIONS (SSID, IP, PORT, Required) VALUES(@SSID, NULL, NULL, 0)", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", getConnection()));
+            OleDbCommand command = new OleDbCommand("INSERT INTO CONNECTIONS (SSID, IP, PORT, Required) VALUES(@SSID, NULL, NULL, 0)", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", getConnection()));
 
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -319,12 +319,12 @@ namespace LazyNet
         /// <param name="SSID">which SSID to be removed</param>
         public static void deleteProfile(string SSID)
         {
-            OleDbCommand content = new OleDbCommand("DELETE FROM Connections WHERE SSID = @SSID ", con);
-            content.Parameters.Add(new OleDbParameter("@SSID", SSID));
+            OleDbCommand command = new OleDbCommand("DELETE FROM Connections WHERE SSID = @SSID ", con);
+            command.Parameters.Add(new OleDbParameter("@SSID", SSID));
             con.Open();
             try
             {
-                content.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -381,16 +381,16 @@ namespace LazyNet
         {
             // Only an interface with exactly this name is changed. The trailing 1 is the gateway
             // metric.
-            string dhcp = "netsh interface ip set address name=\"Wireless Network Connection\" static @ip @sub @gate 1";
+            string address = "netsh interface ip set address name=\"Wireless Network Connection\" static @ip @sub @gate 1";
             string dns = "netsh interface ip set dns \"Wireless Network Connection\" static @dns";
-            dhcp = dhcp.Replace("@ip", IP);
-            dhcp = dhcp.Replace("@sub", Subnet);
-            dhcp = dhcp.Replace("@gate", Gateway);
+            address = address.Replace("@ip", IP);
+            address = address.Replace("@sub", Subnet);
+            address = address.Replace("@gate", Gateway);
             dns = dns.Replace("@dns", DNS);
             // Values are placed straight into a cmd line, so the command runs only when all three
             // are plain addresses. The DNS command is checked on its own.
             if (isAddress(IP) && isAddress(Subnet) && isAddress(Gateway))
-                ExecuteCommandSync(dhcp);
+                ExecuteCommandSync(address);
             if (isAddress(DNS))
                 ExecuteCommandSync(dns);
         }
@@ -402,9 +402,9 @@ namespace LazyNet
         {
             // Both the address and DNS return to automatic, so static DNS from an earlier network
             // does not linger.
-            string dhcp = "netsh interface ip set address name=\"Wireless Network Connection\" dhcp";
+            string address = "netsh interface ip set address name=\"Wireless Network Connection\" dhcp";
             string dns = "netsh interface ip set dns \"Wireless Network Connection\" dhcp";
-            ExecuteCommandSync(dhcp);
+            ExecuteCommandSync(address);
             ExecuteCommandSync(dns);
         }
     }
