@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Data.OleDb;
@@ -45,7 +44,7 @@ namespace LazyNet
         {
             // The value stores the full executable path, so Windows starts that file at logon.
             if (setStart)
-                rkApp.SetValue("LazyNet", Application.ExecutablePath.ToString());
+                rkApp.SetValue("LazyNet", Application.ExecutablePath);
             else
                 rkApp.DeleteValue("LazyNet", false);
         }
@@ -181,8 +180,7 @@ namespace LazyNet
             // Only the first wireless interface is read.
             Wlan.Dot11Ssid ssid = client.Interfaces[0].CurrentConnection.wlanAssociationAttributes.dot11Ssid;
             // Only SSIDLength bytes of the SSID buffer are meaningful, so the rest is not decoded.
-            string name = new string(Encoding.ASCII.GetChars(ssid.SSID, 0, (int)ssid.SSIDLength));
-            return name;
+            return new string(Encoding.ASCII.GetChars(ssid.SSID, 0, (int)ssid.SSIDLength));
         }
 
         public static void removeSSID()
@@ -269,10 +267,9 @@ namespace LazyNet
             ExecuteCommandSync("ipconfig/release");
             try
             {
-                DataTable current = new DataTable();
                 // Lookup uses the live SSID, so whichever network is joined at call time is the
                 // one configured.
-                current = getConnectionData(getConnection());
+                DataTable current = getConnectionData(getConnection());
                 if (current.Rows.Count != 0)
                 {
                     // Columns are read by position here. Index 4 is compared as a Jet Yes/No
